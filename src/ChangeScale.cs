@@ -11,17 +11,16 @@ public class ChangeScale : MonoBehaviour {
 	
 		//BGMの再生
 		BackgroundMusicController.Instance.Play(BGM_Title);
-		
-	}
-	
-	// Update is called once per frame
-	void Update () {
-		
 		//拡大縮小を繰り返す
 		iTween.ScaleTo(gameObject, iTween.Hash("scale",new Vector3(1.1f,1.1f,1.0f),
 		                                       "time", 1.2f,
 		                                       "looptype", "pingPong",
 		                                       "easetype",iTween.EaseType.linear ));  
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
 		
 		//戻るボタンで終了
 		if (Input.GetKeyDown(KeyCode.Escape))

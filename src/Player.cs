@@ -301,8 +301,8 @@ public class Player : MonoBehaviour {
 			
 			
 		}
-		//それ以外に当たった時
-		else
+		//それ以外に当たった時(ゲームオーバー後は無視)
+		else if (GameControl.Instance.gameState != GameState.Ending)
 		{
 			//ゲームオーバーイベントの実行
 			GameManager.TriggerGameOver();
