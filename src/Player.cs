@@ -277,7 +277,7 @@ public class Player : MonoBehaviour {
 		if (other.tag == "Change")
 		{
 			//遅延処理
-			StartCoroutine("aaa");
+			StartCoroutine("EnableMouseDown");
 			//足場の移動解除
 			isRoadNeedFall = true;
 			//背景の移動を解除
@@ -311,7 +311,7 @@ public class Player : MonoBehaviour {
 	}
 	
 	//遅延変数
-	IEnumerator aaa()
+	IEnumerator EnableMouseDown()
 	{
 		//0.2秒待つ
 		yield return new WaitForSeconds(0.2f);
