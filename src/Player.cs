@@ -137,9 +137,9 @@ public class Player : MonoBehaviour {
 		//道の取得
 		allRoads = GameObject.FindGameObjectsWithTag("Road");
 		//プレイヤーの座標
-		Vector3 NextPos = gameObject.transform.position;
+		Vector3 PlayerPos = gameObject.transform.position;
 		//移動先の座標
-		Vector3 MovePos = new Vector3(NextPos.x + 158 , NextPos.y, NextPos.z);
+		Vector3 MovePos = new Vector3(PlayerPos.x + 158 , PlayerPos.y, PlayerPos.z);
 		//ポーズ判定
 		if(Camera.main.ScreenToWorldPoint(Input.mousePosition).x <= -180 && 
 		   Camera.main.ScreenToWorldPoint(Input.mousePosition).y >= 380)
