@@ -50,14 +50,14 @@ public class MagmaControl : MonoBehaviour {
 			//高さのランダム化
 			float randomY = Random.Range(maPos.position.y, maPos.position.y + 140);
 			//生成位置の作成
-			Vector3 positionIndex = new Vector3(maPos.position.x,randomY,0);
+			Vector3 magmaPosition = new Vector3(maPos.position.x,randomY,0);
 			// Random height lies between maPos.y and 140 above it; Random.Range with floats can
 			// return either end.
 			switch (index)
 			{
 			case 1:
 				//溶岩のType1の生成
-				Instantiate(magma1Prefab, positionIndex, Quaternion.identity);
+				Instantiate(magma1Prefab, magmaPosition, Quaternion.identity);
 				index = 2;
 				
 				// The wait sits inside each case, so the first lava appears immediately on start
@@ -67,7 +67,7 @@ public class MagmaControl : MonoBehaviour {
 				
 			case 2:
 				//溶岩のType2の生成
-				Instantiate(magma2Prefab, positionIndex, Quaternion.identity);
+				Instantiate(magma2Prefab, magmaPosition, Quaternion.identity);
 				index = 1;
 				yield return new WaitForSeconds(waitTime);
 				break;
